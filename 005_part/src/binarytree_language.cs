@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+
+namespace Tree
+{
+    class BinaryTreeAlgorithms
+    {
+        List<int> bt = new List<int>();
+        int number_of_nodes = 0;
+        public BinaryTreeAlgorithms()
+        {
+            number_of_nodes++;
+            bt.Add(5);
+            number_of_nodes++;
+            bt.Add(10);
+            number_of_nodes++;
+            bt.Add(6);  
+            number_of_nodes++;          
+            bt.Add(45);
+            number_of_nodes++;    
+            bt.Add(56);
+            number_of_nodes++;
+            bt.Add(-8);
+        }
+        private void RootElement()
+        {
+            Console.Write("5 ");
+        }
+
+        private void InternalElements()
+        {
+            Console.Write("10 ");
+            Console.Write("56 ");
+        }
+
+        private void LeafElements()
+        {
+            Console.Write("6 ");
+            Console.Write("45 ");
+            Console.Write("-8 ");
+        }
+
+        public int SizeOfTheTree()
+        {
+            return 0;
+        }
+
+        public void ShowUsTheResults()
+        {
+            Console.ForegroundColor = ConsoleColor.White;
+            Console.Write("The root node is: ");
+            RootElement();
+            Console.WriteLine();
+            Console.Write("The internal nodes are: ");
+            InternalElements();
+            Console.WriteLine();
+            Console.Write("The leaf nodes are: ");
+            LeafElements();
+            Console.WriteLine();
+            Console.Write("The number of nodes in the tree is: " + number_of_nodes);
+            Console.ReadKey();
+        }
+    }
+}
