@@ -9,6 +9,7 @@ namespace QUARALIO.binarytree_language {
 	using Microsoft.VisualStudio.Modeling;
 	using Microsoft.VisualStudio.Modeling.Design;
 	using Microsoft.VisualStudio.Modeling.Diagrams;
+	using GraphObject = Microsoft.VisualStudio.Modeling.Diagrams.GraphObject;
 
 	[global::Microsoft.VisualStudio.Modeling.DomainObjectIdAttribute("62c73932-7dee-4dd1-b9ea-a6a969031884")]
 	[global::Microsoft.VisualStudio.Modeling.Design.DisplayNameResourceAttribute("QUARALIO.binarytree_language.NodesConnector.DisplayName", typeof(global::QUARALIO.binarytree_language.binarytree_languageDomainModel), "QUARALIO.binarytree_language.GeneratedCode.DomainModelResx")]
