@@ -77,9 +77,9 @@ static partial class Program
 					break;
 				case "save":
 					string other = optional();
-					if (i + 2 < args.Length && args[i + 1] == "--answer") user.Answer = args[i += 2] == "yes" ? DialogResult.Yes : DialogResult.No;
+					user.Answer = i + 2 < args.Length && args[i + 1] == "--answer" && args[i += 2] == "yes" ? DialogResult.Yes : DialogResult.No;
 					Echo(args, start, i);
-					Console.WriteLine(view.DocData.SaveDocData(other != null ? Path.GetFullPath(other) : null) ? "Saved " + view.DocData.FileName : "Not saved");
+					Console.WriteLine(view.DocData.SaveDocData(other != null ? Path.GetFullPath(other) : null) ? "Saved " + Path.GetFileName(view.DocData.FileName) : "Not saved");
 					PrintErrorList();
 					break;
 				case "validate":
@@ -194,9 +194,10 @@ static partial class Program
 		else Console.WriteLine("The command is disabled.");
 	}
 
+	// The shape of the named element: a node's shape, or the diagram for the model's root.
 	static ShapeElement ShapeOf(string name)
 	{
-		return view.Diagram.NestedChildShapes.OfType<NodeShape>().Single(s => NameOf(s.Subject) == name);
+		return view.Diagram.NestedChildShapes.OfType<NodeShape>().Concat(new[] { view.Diagram }).Single(s => NameOf(s.Subject) == name);
 	}
 
 	static string NameOf(ModelElement element)
@@ -249,7 +250,7 @@ static partial class Program
 	// The user, who answers Visual Studio's questions as the command line says (No, the default button, unless told).
 	sealed class User : IUIService
 	{
-		public DialogResult Answer = DialogResult.No;
+		public DialogResult Answer;
 
 		public DialogResult ShowMessage(string message, string caption, MessageBoxButtons buttons)
 		{

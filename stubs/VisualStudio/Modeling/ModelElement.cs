@@ -184,6 +184,7 @@ namespace Microsoft.VisualStudio.Modeling
 				DomainRoleInfo role = Store.DomainDataDirectory.GetDomainRole(assignment.DomainRoleId);
 				players[role.Id] = assignment.RolePlayer;
 				if (assignment.RolePlayer != null) assignment.RolePlayer.AddLink(role.Id, this, -1);
+				if (assignment.RolePlayerMoniker != null) assignment.RolePlayerMoniker.AttachTo(this, role.Id);
 			}
 			Store.RuleManager.ElementAdded(this);
 		}
@@ -238,12 +239,20 @@ namespace Microsoft.VisualStudio.Modeling
 			RolePlayer = rolePlayer;
 		}
 
+		// The role stays empty until the moniker is resolved.
+		public RoleAssignment(Guid domainRoleId, Moniker rolePlayerMoniker)
+		{
+			DomainRoleId = domainRoleId;
+			RolePlayerMoniker = rolePlayerMoniker;
+		}
+
 		public Guid DomainRoleId { get; private set; }
 		public ModelElement RolePlayer { get; private set; }
+		public Moniker RolePlayerMoniker { get; private set; }
 
 		public static RoleAssignment CreatePlaceholderRoleAssignment(Guid domainRoleId)
 		{
-			return new RoleAssignment(domainRoleId, null);
+			return new RoleAssignment(domainRoleId, (ModelElement)null);
 		}
 	}
 

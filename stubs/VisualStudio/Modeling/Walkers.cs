@@ -71,11 +71,16 @@ namespace Microsoft.VisualStudio.Modeling
 		private readonly HashSet<ModelElement> visited = new HashSet<ModelElement>();
 		private bool stopped;
 
-		public ElementWalker(IElementVisitor visitor, IElementVisitorFilter filter)
+		public ElementWalker(IElementVisitor visitor, IElementVisitorFilter filter) : this(visitor, filter, true) { }
+
+		public ElementWalker(IElementVisitor visitor, IElementVisitorFilter filter, bool includeLinks)
 		{
 			Visitor = visitor;
 			Filter = filter;
+			IncludeLinks = includeLinks;
 		}
+
+		public bool IncludeLinks { get; private set; }
 
 		public IElementVisitor Visitor { get; private set; }
 		public IElementVisitorFilter Filter { get; private set; }
@@ -111,7 +116,7 @@ namespace Microsoft.VisualStudio.Modeling
 				foreach (ElementLink link in role.GetElementLinks(element))
 				{
 					if (Filter.ShouldVisitRelationship(this, element, role, role.DomainRelationship, link) != VisitorFilterResult.Yes) continue;
-					Traverse(link);
+					if (IncludeLinks) Traverse(link);
 					ModelElement player = link.GetRolePlayer(role.OppositeDomainRole);
 					if (player != null && Filter.ShouldVisitRolePlayer(this, element, link, role.OppositeDomainRole, player) == VisitorFilterResult.Yes) Traverse(player);
 				}
@@ -122,6 +127,7 @@ namespace Microsoft.VisualStudio.Modeling
 	public class DepthFirstElementWalker : ElementWalker
 	{
 		public DepthFirstElementWalker(IElementVisitor visitor, IElementVisitorFilter filter) : base(visitor, filter) { }
+		public DepthFirstElementWalker(IElementVisitor visitor, IElementVisitorFilter filter, bool includeLinks) : base(visitor, filter, includeLinks) { }
 	}
 
 	public class ProtoElementBase

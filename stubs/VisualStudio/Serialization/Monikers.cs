@@ -23,8 +23,6 @@ namespace Microsoft.VisualStudio.Modeling
 	// it waits in its store until a moniker resolver resolves it.
 	public class Moniker
 	{
-		private int linkIndex = -1;
-
 		public Moniker(MonikerKey key, Store store)
 		{
 			Key = key;
@@ -43,15 +41,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public override string ToString() { return Key.Name; }
 
-		// A moniker given as a role player (new RoleAssignment(roleId, moniker)) leaves the role empty until it is resolved;
-		// the link it belongs to is the one being constructed, the next element its store gets.
-		public static implicit operator ModelElement(Moniker moniker)
-		{
-			moniker.linkIndex = moniker.Store.ElementDirectory.AllElements.Count;
-			Pending(moniker.Store).Add(moniker);
-			return null;
-		}
-
 		internal void AttachTo(ElementLink link, Guid domainRoleId)
 		{
 			Link = link;
@@ -63,14 +52,6 @@ namespace Microsoft.VisualStudio.Modeling
 		{
 			Resolved = resolved;
 			Pending(Store).Add(this);
-		}
-
-		internal void Bind()
-		{
-			if (Link != null || linkIndex < 0) return;
-			ElementLink link = Store.ElementDirectory.AllElements.ElementAtOrDefault(linkIndex) as ElementLink;
-			DomainRoleInfo role = link == null ? null : link.GetDomainRelationship().DomainRoles.FirstOrDefault(r => r.GetRolePlayer(link) == null);
-			if (role != null) AttachTo(link, role.Id);
 		}
 
 		internal static List<Moniker> Pending(Store store)
@@ -172,13 +153,13 @@ namespace Microsoft.VisualStudio.Modeling
 
 		// Indexes the store's elements and resolves the monikers read since the last call: a link gets the role player its
 		// moniker names, another reference is handed its element; a moniker that names no element is reported and its link deleted.
+		// A link read without one of its role players (reported as dangling) is dropped.
 		public void ResolveMonikers(SerializationContext context)
 		{
 			List<Moniker> pending = Moniker.Pending(Store);
 			Moniker[] monikers = pending.ToArray();
 			pending.Clear();
 			if (context.Result.Failed) return;
-			foreach (Moniker moniker in monikers) moniker.Bind();
 			elements.Clear();
 			foreach (ModelElement element in Store.ElementDirectory.AllElements) Add(element, context);
 			foreach (Moniker moniker in monikers.OrderBy(m => m.ResolveLast))
@@ -193,6 +174,10 @@ namespace Microsoft.VisualStudio.Modeling
 				else if (moniker.Link == null) moniker.Resolved(target);
 				else if (IsDuplicate(moniker.Link, moniker.DomainRoleId, target)) OnMonikerResolvedToDuplicateLink(context.Result, moniker);
 				else DomainRoleInfo.SetRolePlayer(moniker.Link, moniker.DomainRoleId, target);
+			}
+			foreach (ElementLink link in Store.ElementDirectory.AllElements.OfType<ElementLink>().Where(l => l.LinkedElements.Contains(null)).ToList())
+			{
+				if (!link.IsDeleted) link.Delete();
 			}
 		}
 

@@ -189,6 +189,8 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public static void SkipToFirstChild(XmlReader reader)
 		{
+			// A reader wrapped around one already on the element (the schema-validating one) first reads that element.
+			if (reader.ReadState == ReadState.Initial) reader.Read();
 			reader.Read();
 			ToElementOrEnd(reader);
 		}
@@ -229,6 +231,7 @@ namespace Microsoft.VisualStudio.Modeling
 	}
 }
 
+// The generated serializers import this namespace; nothing of it is called.
 namespace Microsoft.VisualStudio.Modeling.Diagnostics
 {
 	internal static class NamespaceHolder { }
