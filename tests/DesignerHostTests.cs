@@ -118,6 +118,12 @@ namespace Tests
 			string expected = "Root node: 5 (value 5)\nInternal nodes: 10 (value 10), 56 (value 56)\nLeaf nodes: 6 (value 6), 45 (value 45), -8 (value -8)";
 			Assert.Contains(expected, output.Replace("\r", ""));
 			Assert.Contains(expected, File.ReadAllText(Path.Combine(folder, "Sample.txt")).Replace("\r", ""));
+
+			File.WriteAllText(Path.Combine(folder, "Missing.tt"), File.ReadAllText(Path.Combine(folder, "Sample.tt")).Replace("'Sample.btl'", "'Missing.btl'"));
+			output = Host("Sample.btl", "transform", "Missing.tt", "Missing.txt");
+			Assert.Contains("error: ", output);
+			Assert.DoesNotContain("Root node:", output);
+			Assert.False(File.Exists(Path.Combine(folder, "Missing.txt")));
 		}
 	}
 }

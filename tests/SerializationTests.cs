@@ -70,7 +70,7 @@ namespace Tests
 		[Theory]
 		[InlineData("not a model", true, "")]
 		[InlineData("<?xml version=\"1.0\"?><leafNode name=\"x\" value=\"1\" />", true, "")]
-		[InlineData(Tag + "<foo/><elements><leafNode name=\"a\" value=\"0\" /></elements></tree>", false, "Unexpected XML element")]
+		[InlineData(Tag + "<foo/><elements><leafNode name=\"a\" value=\"0\" /></elements></tree>", false, "Unexpected XML element 'foo'")]
 		[InlineData(Tag + "<elements><leafNode name=\"a\" value=\"ten\" /></elements></tree>", false, "'ten'")]
 		[InlineData(Tag + "<elements><rootNode name=\"r\" value=\"1\"><targets><leafNodeMoniker name=\"/" + Id + "/nobody\" /></targets></rootNode></elements></tree>", true, "nobody")]
 		public void LoadProblemsAreReportedNotThrown(string text, bool fails, string reported)
