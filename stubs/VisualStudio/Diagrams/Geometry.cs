@@ -52,8 +52,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public double Height { get; set; }
 		public double Right { get { return X + Width; } }
 		public double Bottom { get { return Y + Height; } }
-		public PointD Location { get { return new PointD(X, Y); } set { X = value.X; Y = value.Y; } }
-		public SizeD Size { get { return new SizeD(Width, Height); } set { Width = value.Width; Height = value.Height; } }
+		public PointD Location { get { return new PointD(X, Y); } }
+		public SizeD Size { get { return new SizeD(Width, Height); } }
 		public PointD Center { get { return new PointD(X + Width / 2, Y + Height / 2); } }
 
 		public bool Contains(PointD point) { return point.X >= X && point.X <= Right && point.Y >= Y && point.Y <= Bottom; }
@@ -76,8 +76,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
 	public class ShapeGeometry
 	{
-		public ShapeGeometry(string name) { Name = name; }
-		public string Name { get; private set; }
+		public ShapeGeometry(string name) { }
 	}
 
 	public static class ShapeGeometries
@@ -86,7 +85,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public static readonly ShapeGeometry Circle = new ShapeGeometry("Circle");
 	}
 
-	public enum BoundsFixupState { ViewFixup, Invalid }
+	public enum BoundsFixupState { ViewFixup }
 }
 
 namespace Microsoft.VisualStudio.Modeling.Diagrams.GraphObject

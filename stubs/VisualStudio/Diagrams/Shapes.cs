@@ -38,7 +38,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public ShapeElement ParentShape
 		{
 			get { return (ShapeElement)DomainRoleInfo.GetLinkedElement(this, ParentShapeContainsNestedChildShapes.NestedChildShapesDomainRoleId); }
-			set { DomainRoleInfo.SetLinkedElement(this, ParentShapeContainsNestedChildShapes.NestedChildShapesDomainRoleId, value); }
 		}
 
 		public LinkedElementCollection<ShapeElement> NestedChildShapes
@@ -125,15 +124,10 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			set { DomainRoleInfo.SetLinkedElement(this, LinkConnectsToNode.LinkDomainRoleId, value); }
 		}
 
-		public LinkDecorator FromDecorator { get; private set; }
-		public LinkDecorator ToDecorator { get; private set; }
-
 		protected virtual GraphObject.VGRoutingStyle DefaultRoutingStyle { get { return GraphObject.VGRoutingStyle.VGRouteStraight; } }
 
 		protected void SetDecorators(LinkDecorator fromDecorator, LinkDecorator toDecorator, bool fixedDecorators)
 		{
-			FromDecorator = fromDecorator;
-			ToDecorator = toDecorator;
 		}
 	}
 

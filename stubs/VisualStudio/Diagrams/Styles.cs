@@ -1,5 +1,4 @@
 // Stand-in for Visual Studio's Modeling SDK: not Visual Studio's code.
-using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -8,8 +7,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 	// Styles are kept, not drawn.
 	public class StyleSetResourceId
 	{
-		public StyleSetResourceId(string name) { Name = name; }
-		public string Name { get; private set; }
+		public StyleSetResourceId(string name) { }
 	}
 
 	public static class DiagramPens
@@ -39,11 +37,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
 	public class StyleSet
 	{
-		private readonly Dictionary<StyleSetResourceId, PenSettings> pens = new Dictionary<StyleSetResourceId, PenSettings>();
-		private readonly Dictionary<StyleSetResourceId, BrushSettings> brushes = new Dictionary<StyleSetResourceId, BrushSettings>();
-
-		public void OverridePen(StyleSetResourceId id, PenSettings settings) { pens[id] = new PenSettings { Color = settings.Color, Width = settings.Width }; }
-		public void OverrideBrush(StyleSetResourceId id, BrushSettings settings) { brushes[id] = new BrushSettings { Color = settings.Color }; }
+		public void OverridePen(StyleSetResourceId id, PenSettings settings) { }
+		public void OverrideBrush(StyleSetResourceId id, BrushSettings settings) { }
 	}
 
 	public class AnchoringBehavior
@@ -93,12 +88,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 	{
 		public ShapeDecorator(ShapeField field, ShapeDecoratorPosition position, PointD offset) : base(field)
 		{
-			Position = position;
-			Offset = offset;
 		}
-
-		public ShapeDecoratorPosition Position { get; private set; }
-		public PointD Offset { get; private set; }
 	}
 
 	// The end marks of a connector.
@@ -106,7 +96,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 	{
 		public static readonly LinkDecorator DecoratorEmptyArrow = new LinkDecorator("EmptyArrow");
 
-		public LinkDecorator(string name) { Name = name; }
-		public string Name { get; private set; }
+		public LinkDecorator(string name) { }
 	}
 }

@@ -12,8 +12,6 @@ namespace Microsoft.VisualStudio.Modeling.Design
 		public ModelingToolboxItem(string id, int position, string displayName, Bitmap bitmap, string tabNameId, string tabName,
 			string f1Keyword, string tooltip, ElementGroupPrototype prototype, ToolboxItemFilterAttribute[] filter)
 		{
-			Id = id;
-			TabName = tabName;
 			Prototype = prototype;
 			DisplayName = displayName;
 			Description = tooltip;
@@ -21,8 +19,6 @@ namespace Microsoft.VisualStudio.Modeling.Design
 			Filter = filter;
 		}
 
-		public string Id { get; private set; }
-		public string TabName { get; private set; }
 		public ElementGroupPrototype Prototype { get; private set; }
 	}
 

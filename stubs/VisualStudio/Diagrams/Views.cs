@@ -70,11 +70,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 	{
 		public DiagramPointEventArgs(PointD mousePosition, DiagramClientView diagramClientView)
 		{
-			MousePosition = mousePosition;
 			DiagramClientView = diagramClientView;
 		}
 
-		public PointD MousePosition { get; private set; }
 		public DiagramClientView DiagramClientView { get; private set; }
 	}
 
@@ -86,8 +84,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
 	public class DiagramHitTestInfo
 	{
-		public DiagramHitTestInfo(DiagramClientView diagramClientView) { DiagramClientView = diagramClientView; }
-		public DiagramClientView DiagramClientView { get; private set; }
+		public DiagramHitTestInfo(DiagramClientView diagramClientView) { }
 		public DiagramItem HitDiagramItem { get; set; }
 	}
 

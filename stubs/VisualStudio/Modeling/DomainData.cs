@@ -11,7 +11,6 @@ namespace Microsoft.VisualStudio.Modeling
 	public partial class DomainDataDirectory
 	{
 		private readonly Store store;
-		private readonly Dictionary<Guid, DomainModelInfo> models = new Dictionary<Guid, DomainModelInfo>();
 		private readonly Dictionary<Guid, DomainClassInfo> classes = new Dictionary<Guid, DomainClassInfo>();
 		private readonly Dictionary<Type, DomainClassInfo> classesByType = new Dictionary<Type, DomainClassInfo>();
 		private readonly Dictionary<Guid, DomainRoleInfo> roles = new Dictionary<Guid, DomainRoleInfo>();
@@ -22,13 +21,11 @@ namespace Microsoft.VisualStudio.Modeling
 			this.store = store;
 		}
 
-		public ICollection<DomainModelInfo> DomainModels { get { return models.Values; } }
 		public ICollection<DomainClassInfo> DomainClasses { get { return classes.Values; } }
 
 		internal void Add(DomainModel model)
 		{
 			DomainModelInfo modelInfo = new DomainModelInfo(model);
-			models.Add(model.Id, modelInfo);
 			List<DomainClassInfo> added = new List<DomainClassInfo>();
 			foreach (Type type in model.GeneratedTypes)
 			{
@@ -84,8 +81,6 @@ namespace Microsoft.VisualStudio.Modeling
 			return field != null ? (Guid)field.GetValue(null) : Guid.NewGuid();
 		}
 
-		public DomainModelInfo GetDomainModel(Guid id) { return models[id]; }
-
 		public DomainClassInfo FindDomainClass(Guid id)
 		{
 			DomainClassInfo info;
@@ -116,7 +111,6 @@ namespace Microsoft.VisualStudio.Modeling
 			return info;
 		}
 
-		public DomainRelationshipInfo FindDomainRelationship(Guid id) { return FindDomainClass(id) as DomainRelationshipInfo; }
 		public DomainRelationshipInfo GetDomainRelationship(Guid id) { return (DomainRelationshipInfo)GetDomainClass(id); }
 
 		public DomainRoleInfo FindDomainRole(Guid id)
@@ -155,8 +149,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		internal DomainModel Instance { get; private set; }
 		public Guid Id { get { return Instance.Id; } }
-		public string Name { get { return Instance.GetType().Name; } }
-		public Type ImplementationType { get { return Instance.GetType(); } }
 		public DomainDataDirectory DomainDataDirectory { get { return Instance.Store.DomainDataDirectory; } }
 	}
 
@@ -185,13 +177,10 @@ namespace Microsoft.VisualStudio.Modeling
 		public Type ImplementationClass { get; private set; }
 		public DomainModelInfo DomainModel { get; private set; }
 		public DomainClassInfo BaseDomainClass { get; internal set; }
-		public bool IsAbstract { get { return ImplementationClass.IsAbstract; } }
-		public ReadOnlyCollection<DomainClassInfo> LocalDescendants { get { return LocalDescendantsList.AsReadOnly(); } }
 		public ReadOnlyCollection<DomainClassInfo> AllDescendants
 		{
 			get { return LocalDescendantsList.SelectMany(d => new[] { d }.Concat(d.AllDescendants)).ToList().AsReadOnly(); }
 		}
-		public ReadOnlyCollection<DomainPropertyInfo> LocalDomainProperties { get { return LocalPropertiesList.AsReadOnly(); } }
 		public ReadOnlyCollection<DomainPropertyInfo> AllDomainProperties
 		{
 			get { return (BaseDomainClass != null ? BaseDomainClass.AllDomainProperties : Enumerable.Empty<DomainPropertyInfo>()).Concat(LocalPropertiesList).ToList().AsReadOnly(); }
@@ -324,8 +313,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public DomainRelationshipInfo DomainRelationship { get; private set; }
 		public DomainClassInfo RolePlayer { get; internal set; }
 		public bool IsSource { get { return attribute.Order == DomainRoleOrder.Source; } }
-		public Multiplicity Multiplicity { get { return attribute.Multiplicity; } }
-		public bool IsMany { get { return Multiplicity == Multiplicity.ZeroMany || Multiplicity == Multiplicity.OneMany; } }
 		public bool PropagatesDelete { get { return attribute.PropagatesDelete || IsEmbedded; } }
 		public bool IsEmbedding { get { return DomainRelationship.IsEmbedding && IsSource; } }
 		public bool IsEmbedded { get { return DomainRelationship.IsEmbedding && !IsSource; } }
@@ -368,11 +355,6 @@ namespace Microsoft.VisualStudio.Modeling
 			return link.GetRolePlayer(element.Store.DomainDataDirectory.GetDomainRole(sourceDomainRoleId).OppositeDomainRole);
 		}
 
-		public static LinkedElementCollection<ModelElement> GetLinkedElements(ModelElement element, Guid sourceDomainRoleId)
-		{
-			return new LinkedElementCollection<ModelElement>(element, sourceDomainRoleId);
-		}
-
 		// Links element to newValue: an existing link has its opposite role player changed; null removes the link.
 		public static void SetLinkedElement(ModelElement element, Guid sourceDomainRoleId, ModelElement newValue)
 		{
@@ -399,7 +381,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		internal DomainPropertyInfo(DomainClassInfo domainClass, DomainMemberInfo member)
 		{
-			DomainClass = domainClass;
 			Id = member.Id;
 			Name = member.Name;
 			FieldInfo instance = member.HandlerType.GetField("Instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
@@ -414,7 +395,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public Guid Id { get; private set; }
 		public string Name { get; private set; }
 		public Type PropertyType { get; private set; }
-		public DomainClassInfo DomainClass { get; private set; }
 		public bool IsElementName { get; private set; }
 
 		public object GetValue(ModelElement element) { return getValue.Invoke(handler, new object[] { element }); }

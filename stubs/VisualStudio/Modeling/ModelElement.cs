@@ -55,7 +55,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public Store Store { get { return Partition.Store; } }
 		public bool IsDeleted { get; private set; }
 		public bool IsDeleting { get; private set; }
-		public bool IsActive { get { return !IsDeleted && !IsDeleting; } }
 
 		public virtual DomainClassInfo GetDomainClass()
 		{
@@ -102,15 +101,8 @@ namespace Microsoft.VisualStudio.Modeling
 			IElementVisitorFilter closure = DeleteClosureOf(Store);
 			Collect(this, doomed, closure, new HashSet<Guid>(domainRoleIdsToNotPropagate ?? new Guid[0]));
 			foreach (ModelElement element in doomed) element.IsDeleting = true;
-			foreach (ModelElement element in doomed) element.OnDeleting();
-			foreach (ModelElement element in doomed) Store.RuleManager.ElementDeleting(element);
 			foreach (ModelElement element in doomed.OfType<ElementLink>()) element.Detach();
 			foreach (ModelElement element in doomed.Where(e => !(e is ElementLink))) element.Detach();
-			foreach (ModelElement element in doomed)
-			{
-				element.OnDeleted();
-				Store.RuleManager.ElementDeleted(element);
-			}
 		}
 
 		private static IElementVisitorFilter DeleteClosureOf(Store store)
@@ -157,17 +149,12 @@ namespace Microsoft.VisualStudio.Modeling
 			Store.TransactionManager.Record(() => { IsDeleted = false; Store.ElementDirectory.Add(this); if (self != null) self.AttachPlayers(); });
 		}
 
-		protected virtual void OnDeleting() { }
-		protected virtual void OnDeleted() { }
-
 		protected virtual bool CanMerge(ProtoElementBase rootElement, ElementGroupPrototype elementGroupPrototype) { return false; }
 		protected virtual void MergeRelate(ModelElement sourceElement, ElementGroup elementGroup) { }
 		protected virtual void MergeDisconnect(ModelElement sourceElement) { }
-		protected virtual void MergeConfigure(ElementGroup elementGroup) { }
 
 		internal bool CallCanMerge(ProtoElementBase rootElement, ElementGroupPrototype prototype) { return CanMerge(rootElement, prototype); }
 		internal void CallMergeRelate(ModelElement sourceElement, ElementGroup elementGroup) { MergeRelate(sourceElement, elementGroup); }
-		internal void CallMergeConfigure(ElementGroup elementGroup) { MergeConfigure(elementGroup); }
 	}
 
 	[DomainObjectId("b0f8a4e1-6f49-4b4e-9d54-3b1b7a0c2a03")]
@@ -215,7 +202,7 @@ namespace Microsoft.VisualStudio.Modeling
 				players[role.Id] = oldPlayer;
 				if (oldPlayer != null) oldPlayer.AddLink(role.Id, this, index);
 			});
-			if (oldPlayer != null) Store.RuleManager.RolePlayerChanged(this, role, oldPlayer, newPlayer);
+			if (oldPlayer != null) Store.RuleManager.RolePlayerChanged(this);
 		}
 
 		private readonly Dictionary<Guid, int> detachedAt = new Dictionary<Guid, int>();
@@ -279,12 +266,11 @@ namespace Microsoft.VisualStudio.Modeling
 		protected virtual void ValueChanged(TElement element, TValue oldValue, TValue newValue)
 		{
 			element.Store.TransactionManager.Record(() => SetValue(element, oldValue));
-			element.Store.RuleManager.PropertyChanged(element, element.Store.DomainDataDirectory.GetDomainProperty(DomainPropertyId), oldValue, newValue);
 		}
 	}
 
 	// The elements at the other end of the links in which SourceElement plays SourceDomainRole; a live view.
-	public class LinkedElementCollection<T> : IList<T>, IList where T : ModelElement
+	public class LinkedElementCollection<T> : IList<T> where T : ModelElement
 	{
 		public LinkedElementCollection(ModelElement sourceElement, Guid sourceDomainRoleId)
 		{
@@ -324,16 +310,5 @@ namespace Microsoft.VisualStudio.Modeling
 		public void CopyTo(T[] array, int arrayIndex) { Items.CopyTo(array, arrayIndex); }
 		public IEnumerator<T> GetEnumerator() { return Items.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
-
-		object IList.this[int index] { get { return this[index]; } set { throw new NotSupportedException(); } }
-		bool IList.IsFixedSize { get { return false; } }
-		bool ICollection.IsSynchronized { get { return false; } }
-		object ICollection.SyncRoot { get { return this; } }
-		int IList.Add(object value) { Add((T)value); return Count - 1; }
-		bool IList.Contains(object value) { return Contains(value as T); }
-		int IList.IndexOf(object value) { return IndexOf(value as T); }
-		void IList.Insert(int index, object value) { Insert(index, (T)value); }
-		void IList.Remove(object value) { Remove((T)value); }
-		void ICollection.CopyTo(Array array, int index) { ((ICollection)Items).CopyTo(array, index); }
 	}
 }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Microsoft.VisualStudio.Modeling
 {
-	public enum TimeToFire { TopLevelCommit, LocalCommit, Inline }
+	public enum TimeToFire { TopLevelCommit, Inline }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RuleOnAttribute : Attribute
@@ -18,8 +18,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public Type TypeRuleIsDefinedOn { get; private set; }
 		public TimeToFire FireTime { get; set; }
-		public int Priority { get; set; }
-		public bool InitiallyDisabled { get; set; }
 	}
 
 	public abstract class Rule
@@ -32,69 +30,16 @@ namespace Microsoft.VisualStudio.Modeling
 		public ModelElement ModelElement { get; private set; }
 	}
 
-	public class ElementDeletedEventArgs : EventArgs
-	{
-		public ElementDeletedEventArgs(ModelElement element) { ModelElement = element; }
-		public ModelElement ModelElement { get; private set; }
-	}
-
-	public class ElementDeletingEventArgs : EventArgs
-	{
-		public ElementDeletingEventArgs(ModelElement element) { ModelElement = element; }
-		public ModelElement ModelElement { get; private set; }
-	}
-
-	public class ElementPropertyChangedEventArgs : EventArgs
-	{
-		public ElementPropertyChangedEventArgs(ModelElement element, DomainPropertyInfo property, object oldValue, object newValue)
-		{
-			ModelElement = element;
-			DomainProperty = property;
-			OldValue = oldValue;
-			NewValue = newValue;
-		}
-
-		public ModelElement ModelElement { get; private set; }
-		public DomainPropertyInfo DomainProperty { get; private set; }
-		public object OldValue { get; private set; }
-		public object NewValue { get; private set; }
-	}
-
 	public class RolePlayerChangedEventArgs : EventArgs
 	{
-		public RolePlayerChangedEventArgs(ElementLink link, DomainRoleInfo role, ModelElement oldRolePlayer, ModelElement newRolePlayer)
-		{
-			ElementLink = link;
-			DomainRole = role;
-			OldRolePlayer = oldRolePlayer;
-			NewRolePlayer = newRolePlayer;
-		}
+		public RolePlayerChangedEventArgs(ElementLink link) { ElementLink = link; }
 
 		public ElementLink ElementLink { get; private set; }
-		public DomainRoleInfo DomainRole { get; private set; }
-		public DomainRelationshipInfo DomainRelationship { get { return DomainRole.DomainRelationship; } }
-		public ModelElement OldRolePlayer { get; private set; }
-		public ModelElement NewRolePlayer { get; private set; }
 	}
 
 	public abstract class AddRule : Rule
 	{
 		public virtual void ElementAdded(ElementAddedEventArgs e) { }
-	}
-
-	public abstract class DeleteRule : Rule
-	{
-		public virtual void ElementDeleted(ElementDeletedEventArgs e) { }
-	}
-
-	public abstract class DeletingRule : Rule
-	{
-		public virtual void ElementDeleting(ElementDeletingEventArgs e) { }
-	}
-
-	public abstract class ChangeRule : Rule
-	{
-		public virtual void ElementPropertyChanged(ElementPropertyChangedEventArgs e) { }
 	}
 
 	public abstract class RolePlayerChangeRule : Rule
@@ -129,10 +74,9 @@ namespace Microsoft.VisualStudio.Modeling
 				Rule rule = (Rule)Activator.CreateInstance(type, true);
 				foreach (RuleOnAttribute on in type.GetCustomAttributes(typeof(RuleOnAttribute), true))
 				{
-					entries.Add(new Entry { Rule = rule, On = on, Enabled = !on.InitiallyDisabled });
+					entries.Add(new Entry { Rule = rule, On = on, Enabled = true });
 				}
 			}
-			entries.Sort((a, b) => b.On.Priority.CompareTo(a.On.Priority));
 		}
 
 		public void EnableRule(Type ruleType)
@@ -163,31 +107,20 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 
 		internal void ElementAdded(ModelElement element) { Fire<AddRule>(element, r => r.ElementAdded(new ElementAddedEventArgs(element))); }
-		internal void ElementDeleting(ModelElement element) { Fire<DeletingRule>(element, r => r.ElementDeleting(new ElementDeletingEventArgs(element))); }
-		internal void ElementDeleted(ModelElement element) { Fire<DeleteRule>(element, r => r.ElementDeleted(new ElementDeletedEventArgs(element))); }
-
-		internal void PropertyChanged(ModelElement element, DomainPropertyInfo property, object oldValue, object newValue)
+		internal void RolePlayerChanged(ElementLink link)
 		{
-			Fire<ChangeRule>(element, r => r.ElementPropertyChanged(new ElementPropertyChangedEventArgs(element, property, oldValue, newValue)));
-		}
-
-		internal void RolePlayerChanged(ElementLink link, DomainRoleInfo role, ModelElement oldPlayer, ModelElement newPlayer)
-		{
-			Fire<RolePlayerChangeRule>(link, r => r.RolePlayerChanged(new RolePlayerChangedEventArgs(link, role, oldPlayer, newPlayer)));
+			Fire<RolePlayerChangeRule>(link, r => r.RolePlayerChanged(new RolePlayerChangedEventArgs(link)));
 		}
 	}
 
 	public partial class TransactionManager
 	{
-		private readonly Store store;
 		private readonly Stack<Transaction> open = new Stack<Transaction>();
 
 		internal TransactionManager(Store store)
 		{
-			this.store = store;
 		}
 
-		public Store Store { get { return store; } }
 		public bool InTransaction { get { return open.Count > 0; } }
 		public Transaction CurrentTransaction { get { return open.Count > 0 ? open.Peek() : null; } }
 		internal bool RollingBack { get; set; }
@@ -231,7 +164,6 @@ namespace Microsoft.VisualStudio.Modeling
 			Journal = parent != null ? parent.Journal : new List<Action>();
 			Pending = parent != null ? parent.Pending : new List<Action>();
 			journalStart = Journal.Count;
-			Context = new TransactionContext();
 		}
 
 		public string Name { get; private set; }
@@ -239,9 +171,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public Transaction Parent { get; private set; }
 		public Transaction TopLevelTransaction { get { return Parent != null ? Parent.TopLevelTransaction : this; } }
 		public bool IsActive { get; private set; } = true;
-		public bool HasPendingChanges { get { return Journal.Count > journalStart; } }
-		public TransactionContext Context { get; private set; }
-		public Store Store { get { return manager.Store; } }
 
 		public void Commit()
 		{
@@ -278,11 +207,5 @@ namespace Microsoft.VisualStudio.Modeling
 		{
 			if (IsActive) Rollback();
 		}
-	}
-
-	public sealed class TransactionContext
-	{
-		public TransactionContext() { ContextInfo = new Dictionary<object, object>(); }
-		public Dictionary<object, object> ContextInfo { get; private set; }
 	}
 }

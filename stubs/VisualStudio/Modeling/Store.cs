@@ -13,7 +13,6 @@ namespace Microsoft.VisualStudio.Modeling
 		private readonly IServiceProvider serviceProvider;
 		private readonly List<DomainModel> domainModels = new List<DomainModel>();
 
-		public Store() : this((IServiceProvider)null) { }
 		public Store(params Type[] domainModelTypes) : this(null, domainModelTypes) { }
 		public Store(IServiceProvider serviceProvider, params Type[] domainModelTypes)
 		{
@@ -36,9 +35,7 @@ namespace Microsoft.VisualStudio.Modeling
 		public RuleManager RuleManager { get; private set; }
 		public TransactionManager TransactionManager { get; private set; }
 		public IDictionary<object, object> PropertyBag { get; private set; }
-		public bool Disposed { get; private set; }
 		public bool TransactionActive { get { return TransactionManager.InTransaction; } }
-		public bool InUndoRedoOrRollback { get { return TransactionManager.RollingBack; } }
 		public ICollection<DomainModel> DomainModels { get { return domainModels.AsReadOnly(); } }
 
 		public void LoadDomainModels(params Type[] domainModelTypes)
@@ -52,16 +49,6 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
-		public T GetDomainModel<T>() where T : DomainModel
-		{
-			return domainModels.OfType<T>().FirstOrDefault();
-		}
-
-		public DomainModel GetDomainModel(Guid domainModelId)
-		{
-			return domainModels.FirstOrDefault(m => m.Id == domainModelId);
-		}
-
 		public object GetService(Type serviceType)
 		{
 			if (serviceType.IsInstanceOfType(this)) return this;
@@ -70,7 +57,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public void Dispose()
 		{
-			Disposed = true;
 		}
 	}
 
@@ -107,24 +93,6 @@ namespace Microsoft.VisualStudio.Modeling
 			all.Remove(element);
 		}
 
-		public ModelElement FindElement(Guid id)
-		{
-			ModelElement element;
-			return byId.TryGetValue(id, out element) ? element : null;
-		}
-
-		public ModelElement GetElement(Guid id)
-		{
-			ModelElement element = FindElement(id);
-			if (element == null) throw new ArgumentException("No element with id " + id + ".");
-			return element;
-		}
-
-		public ReadOnlyCollection<ModelElement> FindElements(DomainClassInfo domainClass)
-		{
-			return all.Where(e => e.GetDomainClass().IsDerivedFrom(domainClass)).ToList().AsReadOnly();
-		}
-
 		public ReadOnlyCollection<ModelElement> FindElements(Guid domainClassId)
 		{
 			return all.Where(e => e.GetDomainClass().IsDerivedFrom(domainClassId)).ToList().AsReadOnly();
@@ -158,11 +126,6 @@ namespace Microsoft.VisualStudio.Modeling
 			return element;
 		}
 
-		public ElementLink CreateElementLink(DomainRelationshipInfo domainRelationship, params RoleAssignment[] roleAssignments)
-		{
-			return CreateElementLink(store.DefaultPartition, domainRelationship, roleAssignments, null);
-		}
-
 		internal ElementLink CreateElementLink(Partition partition, DomainRelationshipInfo domainRelationship, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
 		{
 			ElementLink link = domainRelationship.DomainModel.Instance.CreateElementLink(partition, domainRelationship.ImplementationClass, roleAssignments, propertyAssignments);
@@ -181,7 +144,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public Store Store { get; private set; }
 		public Guid Id { get; private set; }
-		public DomainModelInfo DomainModelInfo { get { return Store.DomainDataDirectory.GetDomainModel(Id); } }
 
 		protected virtual Type[] GetGeneratedDomainModelTypes() { return Type.EmptyTypes; }
 		protected virtual DomainMemberInfo[] GetGeneratedDomainProperties() { return new DomainMemberInfo[0]; }
@@ -227,14 +189,7 @@ namespace Microsoft.VisualStudio.Modeling
 	{
 		public DomainRolePlayerInfo(Type relationshipType, string propertyName, Guid roleId)
 		{
-			RelationshipType = relationshipType;
-			PropertyName = propertyName;
-			RoleId = roleId;
 		}
-
-		public Type RelationshipType { get; private set; }
-		public string PropertyName { get; private set; }
-		public Guid RoleId { get; private set; }
 	}
 
 	[AttributeUsage(AttributeTargets.All)]
@@ -272,7 +227,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public string PropertyDisplayNameKey { get; set; }
 		public Multiplicity Multiplicity { get; set; }
 		public bool PropagatesDelete { get; set; }
-		public bool PropagatesCopy { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Property)]
@@ -308,18 +262,6 @@ namespace Microsoft.VisualStudio.Modeling.Design
 	{
 		public DescriptionResourceAttribute(string resourceId, Type resourceType, string resourceName)
 		{
-			ResourceId = resourceId;
-			ResourceType = resourceType;
-			ResourceName = resourceName;
-		}
-
-		public string ResourceId { get; private set; }
-		public Type ResourceType { get; private set; }
-		public string ResourceName { get; private set; }
-
-		public override string Description
-		{
-			get { return new ResourceManager(ResourceName, ResourceType.Assembly).GetString(ResourceId) ?? ResourceId; }
 		}
 	}
 }

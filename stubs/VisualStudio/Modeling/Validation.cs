@@ -7,10 +7,10 @@ using System.Reflection;
 
 namespace Microsoft.VisualStudio.Modeling.Validation
 {
-	public enum ValidationState { Enabled, Disabled, Inherited }
+	public enum ValidationState { Enabled, Disabled }
 
 	[Flags]
-	public enum ValidationCategories { Open = 1, Save = 2, Menu = 4, Custom = 8, Load = 16 }
+	public enum ValidationCategories { Open = 1, Save = 2, Menu = 4, Load = 16 }
 
 	public enum ViolationType { Error, Warning, Message }
 
@@ -42,7 +42,6 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 		public string Code { get; private set; }
 		public ViolationType Type { get; private set; }
 		public ReadOnlyCollection<ModelElement> ReferencedModelElements { get; private set; }
-		public override string ToString() { return Type + " " + Code + ": " + Description; }
 	}
 
 	public class ValidationContext
@@ -51,17 +50,13 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 		public ValidationContext(ValidationCategories categories, IEnumerable<ModelElement> elements)
 		{
-			Categories = categories;
 			ValidationSubjects = elements.ToList().AsReadOnly();
 		}
 
-		public ValidationCategories Categories { get; private set; }
 		public ReadOnlyCollection<ModelElement> ValidationSubjects { get; private set; }
 		public ReadOnlyCollection<ValidationMessage> CurrentViolations { get { return messages.AsReadOnly(); } }
 
 		public ValidationMessage LogError(string description, string code, params ModelElement[] elements) { return Log(description, code, ViolationType.Error, elements); }
-		public ValidationMessage LogWarning(string description, string code, params ModelElement[] elements) { return Log(description, code, ViolationType.Warning, elements); }
-		public ValidationMessage LogMessage(string description, string code, params ModelElement[] elements) { return Log(description, code, ViolationType.Message, elements); }
 
 		private ValidationMessage Log(string description, string code, ViolationType type, ModelElement[] elements)
 		{

@@ -180,7 +180,6 @@ namespace Microsoft.VisualStudio.Modeling
 		private readonly List<ModelElement> roots = new List<ModelElement>();
 
 		public ElementGroup(Partition partition) { Partition = partition; }
-		public ElementGroup(Store store) : this(store.DefaultPartition) { }
 
 		public Partition Partition { get; private set; }
 		public IList<ModelElement> RootElements { get { return roots.AsReadOnly(); } }
@@ -215,12 +214,7 @@ namespace Microsoft.VisualStudio.Modeling
 	{
 		public ElementOperations(IServiceProvider serviceProvider, Partition partition)
 		{
-			ServiceProvider = serviceProvider;
-			Partition = partition;
 		}
-
-		public IServiceProvider ServiceProvider { get; private set; }
-		public Partition Partition { get; private set; }
 
 		public virtual bool CanMerge(ModelElement targetElement, ElementGroupPrototype elementGroupPrototype)
 		{
@@ -250,7 +244,6 @@ namespace Microsoft.VisualStudio.Modeling
 				group.AddGraph(element, true);
 				targetElement.CallMergeRelate(element, group);
 			}
-			targetElement.CallMergeConfigure(group);
 			return group;
 		}
 	}

@@ -10,12 +10,10 @@ namespace Microsoft.VisualStudio.Modeling
 		public MonikerKey(string moniker, Guid domainRelationshipId, Guid domainClassId, Store store)
 		{
 			Name = moniker;
-			DomainRelationshipId = domainRelationshipId;
 			DomainClassId = domainClassId;
 		}
 
 		public string Name { get; private set; }
-		public Guid DomainRelationshipId { get; private set; }
 		public Guid DomainClassId { get; private set; }
 	}
 

@@ -35,7 +35,7 @@ namespace Microsoft.VisualStudio.Modeling
 	{
 		private readonly List<SerializationMessage> messages = new List<SerializationMessage>();
 
-		public bool Failed { get; set; }
+		public bool Failed { get; private set; }
 
 		public void AddMessage(SerializationMessage message)
 		{
@@ -52,10 +52,7 @@ namespace Microsoft.VisualStudio.Modeling
 		public SerializationException(SerializationResult serializationResult)
 			: base(string.Join(Environment.NewLine, serializationResult.Select(m => m.ToString())))
 		{
-			SerializationResult = serializationResult;
 		}
-
-		public SerializationResult SerializationResult { get; private set; }
 	}
 
 	public class SerializationContext

@@ -46,7 +46,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		}
 
 		public Guid EditorFactoryId { get; private set; }
-		public Encoding Encoding { get; set; }
+		public Encoding Encoding { get; private set; }
 		public IVsHierarchy Hierarchy { get; private set; }
 		public uint ItemId { get; private set; }
 		public ModelElement RootElement { get; private set; }

@@ -35,8 +35,7 @@ namespace Microsoft.VisualStudio.Shell
 	[AttributeUsage(AttributeTargets.Class, Inherited = true)]
 	public sealed class DefaultRegistryRootAttribute : Attribute
 	{
-		public DefaultRegistryRootAttribute(string root) { Root = root; }
-		public string Root { get; private set; }
+		public DefaultRegistryRootAttribute(string root) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
@@ -55,12 +54,7 @@ namespace Microsoft.VisualStudio.Shell
 	{
 		public ProvideToolWindowVisibilityAttribute(Type toolWindow, string commandUIGuid)
 		{
-			ToolWindow = toolWindow;
-			CommandUIGuid = new Guid(commandUIGuid);
 		}
-
-		public Type ToolWindow { get; private set; }
-		public Guid CommandUIGuid { get; private set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
@@ -68,12 +62,8 @@ namespace Microsoft.VisualStudio.Shell
 	{
 		public ProvideEditorFactoryAttribute(Type factoryType, short nameResourceID)
 		{
-			FactoryType = factoryType;
-			NameResourceID = nameResourceID;
 		}
 
-		public Type FactoryType { get; private set; }
-		public short NameResourceID { get; private set; }
 		public __VSEDITORTRUSTLEVEL TrustLevel { get; set; }
 	}
 
@@ -85,19 +75,16 @@ namespace Microsoft.VisualStudio.Shell
 		{
 			FactoryType = factoryType;
 			Extension = extension;
-			Priority = priority;
 		}
 
 		public Type FactoryType { get; private set; }
 		public string Extension { get; private set; }
-		public int Priority { get; private set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, Inherited = true)]
 	public sealed class ProvideToolboxItemsAttribute : Attribute
 	{
-		public ProvideToolboxItemsAttribute(int version) { Version = version; }
-		public int Version { get; private set; }
+		public ProvideToolboxItemsAttribute(int version) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, Inherited = true)]
@@ -105,11 +92,6 @@ namespace Microsoft.VisualStudio.Shell
 	{
 		public ProvideMenuResourceAttribute(string resourceID, int version)
 		{
-			ResourceID = resourceID;
-			Version = version;
 		}
-
-		public string ResourceID { get; private set; }
-		public int Version { get; private set; }
 	}
 }
