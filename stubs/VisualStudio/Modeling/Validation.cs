@@ -14,7 +14,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 	public enum ViolationType { Error, Warning, Message }
 
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ValidationStateAttribute : Attribute
 	{
 		public ValidationStateAttribute(ValidationState state) { ValidationState = state; }

@@ -9,7 +9,6 @@ namespace QUARALIO.binarytree_language
 	[Microsoft.VisualStudio.Modeling.Design.DisplayNameResourceAttribute("QUARALIO.binarytree_language.Tree.DisplayName", typeof(binarytree_languageDomainModel), "QUARALIO.binarytree_language.GeneratedCode.DomainModelResx")]
 	[Microsoft.VisualStudio.Modeling.DomainObjectIdAttribute("de229403-4b6b-44f6-9cca-73b27a6fea58")]
 	[Microsoft.VisualStudio.Modeling.Validation.ValidationState(Microsoft.VisualStudio.Modeling.Validation.ValidationState.Enabled)]
-	[Microsoft.VisualStudio.Modeling.Validation.ValidationState(Microsoft.VisualStudio.Modeling.Validation.ValidationState.Enabled)]
 	[global::System.CLSCompliant(true)]
 	public class Tree : Microsoft.VisualStudio.Modeling.ModelElement
 	{
