@@ -124,7 +124,7 @@ namespace QUARALIO.binarytree_language
 		/// <para>
 		/// If instantiation of a new element should be skipped (<see langword="null"/> should be
 		/// returned in this case), or the element name is not recognized,
-		/// the <paramref name="reader"/> stream should be advanced past the <see cref="global::Microsoft.VisualStudio.Modeling.DomainTypeInstance"/>.
+		/// the <paramref name="reader"/> stream should be advanced past the <see cref="global::Microsoft.VisualStudio.Modeling.ModelElement"/>.
 		/// </para>
 		/// </remarks>
 		public override global::Microsoft.VisualStudio.Modeling.ModelElement TryCreateInstance(global::Microsoft.VisualStudio.Modeling.SerializationContext serializationContext, global::System.Xml.XmlReader reader, global::Microsoft.VisualStudio.Modeling.Partition partition)
@@ -192,12 +192,12 @@ namespace QUARALIO.binarytree_language
 		/// <para>The <paramref name="reader"/> stream is already at the element that is 
 		/// this serializer’s class.</para>
 		/// <para>Before <see langword="return"/> <see langword="null"/>, the <paramref name="reader"/> 
-		/// stream should be advanced past the <see cref="global::Microsoft.VisualStudio.Modeling.DomainTypeInstance"/> element. </para>
-		/// <para>Before <c>return</c>, the <paramref name="reader"/> stream should be advanced past the <see cref="global::Microsoft.VisualStudio.Modeling.DomainTypeInstance"/> element. </para>
+		/// stream should be advanced past the <see cref="global::Microsoft.VisualStudio.Modeling.ModelElement"/> element. </para>
+		/// <para>Before <c>return</c>, the <paramref name="reader"/> stream should be advanced past the <see cref="global::Microsoft.VisualStudio.Modeling.ModelElement"/> element. </para>
 		/// <para><paramref name="reader"/> is advanced past the closing instance tag before <c>return</c>. </para>
 		/// <para>If instantiation of a new element should be skipped (<see langword="null"/> should be
 		/// returned in this case), or the element name is not recognized,
-		/// the <paramref name="reader"/> stream should be advanced past the <see cref="global::Microsoft.VisualStudio.Modeling.DomainTypeInstance"/>.
+		/// the <paramref name="reader"/> stream should be advanced past the <see cref="global::Microsoft.VisualStudio.Modeling.ModelElement"/>.
 		/// </para>
 		/// </remarks>
 		protected override global::Microsoft.VisualStudio.Modeling.ModelElement CreateInstance(global::Microsoft.VisualStudio.Modeling.SerializationContext serializationContext, global::System.Xml.XmlReader reader, global::Microsoft.VisualStudio.Modeling.Partition partition)	
@@ -470,29 +470,29 @@ namespace QUARALIO.binarytree_language
 			global::QUARALIO.binarytree_language.InternalNode castedElement = element as global::QUARALIO.binarytree_language.InternalNode;
 			global::System.Diagnostics.Debug.Assert(castedElement != null, "Expecting an instance of InternalNode!");
 			string monikerName = castedElement.Name;
-			string relativePath = null;
+			string qualifier = null;
 			global::Microsoft.VisualStudio.Modeling.ModelElement parentElement = castedElement.Tree;
 			
 			if (parentElement != null)
 			{
 				global::Microsoft.VisualStudio.Modeling.DomainClassXmlSerializer parentSerializer = directory.GetSerializer(parentElement.GetDomainClass().Id);
 				global::System.Diagnostics.Debug.Assert(parentSerializer != null, "Cannot find serializer for "+parentElement.GetDomainClass().Name+"!");
-				relativePath = parentSerializer.CalculateQualifiedName(directory, parentElement);
+				qualifier = parentSerializer.CalculateQualifiedName(directory, parentElement);
 			}
 			
-			if (string.IsNullOrEmpty(relativePath))
+			if (string.IsNullOrEmpty(qualifier))
 			{
 				return string.Format(global::System.Globalization.CultureInfo.CurrentCulture, "/{0}",  monikerName);
 			}
 			else
 			{
-				if (global::Microsoft.VisualStudio.Modeling.SimpleMonikerResolver.IsFullyQualified(relativePath))
+				if (global::Microsoft.VisualStudio.Modeling.SimpleMonikerResolver.IsFullyQualified(qualifier))
 				{
-					return string.Format(global::System.Globalization.CultureInfo.CurrentCulture, "{0}/{1}", relativePath, monikerName);
+					return string.Format(global::System.Globalization.CultureInfo.CurrentCulture, "{0}/{1}", qualifier, monikerName);
 				}
 				else
 				{
-					return string.Format(global::System.Globalization.CultureInfo.CurrentCulture, "/{0}/{1}", relativePath, monikerName);
+					return string.Format(global::System.Globalization.CultureInfo.CurrentCulture, "/{0}/{1}", qualifier, monikerName);
 				}
 			}
 		}

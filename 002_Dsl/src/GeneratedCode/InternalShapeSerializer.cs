@@ -596,8 +596,7 @@ namespace QUARALIO.binarytree_language
 			InternalShape current = element as InternalShape;
 			Diagnostics.Debug.Assert(current != null, "Expecting an instance of InternalShape!");
 
-			string result = current.Id.ToString("D", CultureInfo.CurrentCulture);
-			return result;
+			return current.Id.ToString("D", CultureInfo.CurrentCulture);
 		}
 		#endregion
 
@@ -627,8 +626,7 @@ namespace QUARALIO.binarytree_language
 
 			#endregion
 
-			string result = String.Empty;
-			return result;
+			return String.Empty;
 		}
 		#endregion
 		#endregion

@@ -287,9 +287,9 @@ namespace QUARALIO.binarytree_language
 		{
 			System.Diagnostics.Debug.Assert(derivedClassMonikers == null);
 			derivedClassMonikers = new System.Collections.Generic.Dictionary<string, Microsoft.VisualStudio.Modeling.DomainClassInfo>(System.StringComparer.CurrentCulture);
-			Microsoft.VisualStudio.Modeling.DomainClassInfo binarytree_languageMonikerClass = domainDataDirectory.GetDomainClass(LeafNode.DomainClassId);
-			System.Diagnostics.Debug.Assert(binarytree_languageMonikerClass != null, "Cannot find DomainClassInfo for ModelRoot!");
-			System.Collections.ObjectModel.ReadOnlyCollection<Microsoft.VisualStudio.Modeling.DomainClassInfo> allDescendants = binarytree_languageMonikerClass.AllDescendants;
+			Microsoft.VisualStudio.Modeling.DomainClassInfo leafNodeClass = domainDataDirectory.GetDomainClass(LeafNode.DomainClassId);
+			System.Diagnostics.Debug.Assert(leafNodeClass != null, "Cannot find DomainClassInfo for ModelRoot!");
+			System.Collections.ObjectModel.ReadOnlyCollection<Microsoft.VisualStudio.Modeling.DomainClassInfo> allDescendants = leafNodeClass.AllDescendants;
 			if (allDescendants != null)
 			{
 				// Add all classes
@@ -392,26 +392,26 @@ namespace QUARALIO.binarytree_language
 			if (directory == null) throw new System.ArgumentNullException("directory");
 			System.Diagnostics.Debug.Assert(element != null);
 			if (element == null) throw new System.ArgumentNullException("element");
-			LeafNode aLeafNode = element as LeafNode;
-			System.Diagnostics.Debug.Assert(aLeafNode != null, "Expecting an instance of LeafNode!");
+			LeafNode leafNode = element as LeafNode;
+			System.Diagnostics.Debug.Assert(leafNode != null, "Expecting an instance of LeafNode!");
 			
-			string meId = aLeafNode.Name;
+			string name = leafNode.Name;
 			string qualifierPath = null;
-			Tree meParent = aLeafNode.Tree;
-			if (meParent != null)
+			Tree tree = leafNode.Tree;
+			if (tree != null)
 			{
-				Microsoft.VisualStudio.Modeling.DomainClassXmlSerializer parentSerializer = directory.GetSerializer(meParent.GetDomainClass().Id);
-				System.Diagnostics.Debug.Assert(parentSerializer != null, "Cannot find serializer for " + meParent.GetDomainClass().Name + "!");
-				qualifierPath = parentSerializer.CalculateQualifiedName(directory, meParent);
+				Microsoft.VisualStudio.Modeling.DomainClassXmlSerializer parentSerializer = directory.GetSerializer(tree.GetDomainClass().Id);
+				System.Diagnostics.Debug.Assert(parentSerializer != null, "Cannot find serializer for " + tree.GetDomainClass().Name + "!");
+				qualifierPath = parentSerializer.CalculateQualifiedName(directory, tree);
 			}
 		
 			// If qualifierPath is empty or no parent, we can assume fullyqualified form
 			if (string.IsNullOrEmpty(qualifierPath))
-				return string.Format(System.Globalization.CultureInfo.CurrentCulture, "/{0}", meId);
+				return string.Format(System.Globalization.CultureInfo.CurrentCulture, "/{0}", name);
 			else if (Microsoft.VisualStudio.Modeling.SimpleMonikerResolver.IsFullyQualified(qualifierPath))
-				return string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0}/{1}", qualifierPath, meId);
+				return string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0}/{1}", qualifierPath, name);
 			else
-				return string.Format(System.Globalization.CultureInfo.CurrentCulture, "/{0}/{1}", qualifierPath, meId);
+				return string.Format(System.Globalization.CultureInfo.CurrentCulture, "/{0}/{1}", qualifierPath, name);
 		}
 		
 		/// <summary>
@@ -423,14 +423,14 @@ namespace QUARALIO.binarytree_language
 			if (directory == null) throw new System.ArgumentNullException("directory");
 			System.Diagnostics.Debug.Assert(element != null);
 			if (element == null) throw new System.ArgumentNullException("element");
-			LeafNode aLeafNode = element as LeafNode;
-			System.Diagnostics.Debug.Assert(aLeafNode != null, "Expecting an instance of LeafNode!");
-			Tree meParent = aLeafNode.Tree;
-			if (meParent != null)
+			LeafNode leafNode = element as LeafNode;
+			System.Diagnostics.Debug.Assert(leafNode != null, "Expecting an instance of LeafNode!");
+			Tree tree = leafNode.Tree;
+			if (tree != null)
 			{
-				Microsoft.VisualStudio.Modeling.DomainClassXmlSerializer parentSerializer = directory.GetSerializer(meParent.GetDomainClass().Id);
-				System.Diagnostics.Debug.Assert(parentSerializer != null, "Cannot find serializer for " + meParent.GetDomainClass().Name + "!");
-				return parentSerializer.GetMonikerQualifier(directory, meParent);
+				Microsoft.VisualStudio.Modeling.DomainClassXmlSerializer parentSerializer = directory.GetSerializer(tree.GetDomainClass().Id);
+				System.Diagnostics.Debug.Assert(parentSerializer != null, "Cannot find serializer for " + tree.GetDomainClass().Name + "!");
+				return parentSerializer.GetMonikerQualifier(directory, tree);
 			}
 			return string.Empty;
 		}

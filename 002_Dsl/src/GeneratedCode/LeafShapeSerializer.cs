@@ -294,8 +294,8 @@ namespace QUARALIO.binarytree_language
 			{
 				try
 				{
-					Guid referencedModelKey = new Guid(monikerValue);
-					monikerValue = referencedModelKey.ToString("D", CultureInfo.CurrentCulture);
+					Guid id = new Guid(monikerValue);
+					monikerValue = id.ToString("D", CultureInfo.CurrentCulture);
 					Moniker moniker = new Moniker(new MonikerKey(monikerValue, relDomainClassId, LeafShape.DomainClassId, partition.Store), partition.Store);
 					moniker.Location = serializationContext.Location;
 					IXmlLineInfo xmlLineInfo = reader as IXmlLineInfo;

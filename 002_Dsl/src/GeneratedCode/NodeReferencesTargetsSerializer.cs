@@ -248,13 +248,12 @@ namespace QUARALIO.binarytree_language
 		protected override ModelElement CreateInstance(SerializationContext serializationContext, XmlReader reader, Partition partition)
 		{
 			// Create role assignments
-			Partition elementPartition = partition;
 			RoleAssignment[] roleAssignments = new RoleAssignment[]
 			{
 				RoleAssignment.CreatePlaceholderRoleAssignment(NodeReferencesTargets.SourceDomainRoleId), 
 				RoleAssignment.CreatePlaceholderRoleAssignment(NodeReferencesTargets.TargetDomainRoleId), 
 			};
-			return new NodeReferencesTargets(elementPartition, roleAssignments);
+			return new NodeReferencesTargets(partition, roleAssignments);
 		}
 
 		/// <summary>
@@ -276,14 +275,14 @@ namespace QUARALIO.binarytree_language
 					Type derivedClassType = derivedClassInfo.ImplementationClass;
 					if (!derivedClassType.IsAbstract)
 					{
-						DomainClassXmlSerializer derivedClassSerializer = serializationContext.Directory.GetSerializer(derivedClassInfo.Id) as DomainClassXmlSerializer;
+						DomainClassXmlSerializer derivedClassSerializer = serializationContext.Directory.GetSerializer(derivedClassInfo.Id);
 						if (derivedClassSerializer != null)
 						{
-							String XmlTagName = derivedClassSerializer.XmlTagName;
-							if (!string.IsNullOrEmpty(XmlTagName))
+							String xmlTagName = derivedClassSerializer.XmlTagName;
+							if (!string.IsNullOrEmpty(xmlTagName))
 							{
-								Debug.Assert(!derivedClasses.ContainsKey(XmlTagName));
-								derivedClasses.Add(XmlTagName, derivedClassInfo);
+								Debug.Assert(!derivedClasses.ContainsKey(xmlTagName));
+								derivedClasses.Add(xmlTagName, derivedClassInfo);
 							}
 						}
 					}
@@ -368,7 +367,7 @@ namespace QUARALIO.binarytree_language
 			{
 				foreach (DomainClassInfo derivedClassInfo in allDerivedClasses)
 				{
-					DomainClassXmlSerializer derivedClassSerializer = serializationContext.Directory.GetSerializer(derivedClassInfo.Id) as DomainClassXmlSerializer;
+					DomainClassXmlSerializer derivedClassSerializer = serializationContext.Directory.GetSerializer(derivedClassInfo.Id);
 					if (derivedClassSerializer != null)
 					{
 						string monikerTagName = derivedClassSerializer.MonikerTagName;

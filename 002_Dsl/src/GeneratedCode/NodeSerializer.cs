@@ -213,9 +213,9 @@ namespace QUARALIO.binarytree_language
 						// Note that we cannot specilize to the actual domain class, instead
 						// we call directly into the base class Read method.
 						// The serialization methods are package-protected virtual methods.
-						DomainClassXmlSerializer tmpSerializer = serializationContext.Directory.GetSerializer(newElement.GetDomainClass().Id);
-						Debug.Assert(tmpSerializer != null, "Cannot find serializer for " + newElement.GetDomainClass().Name +"!");
-						tmpSerializer.Read(serializationContext, newElement, reader);
+						DomainClassXmlSerializer serializer = serializationContext.Directory.GetSerializer(newElement.GetDomainClass().Id);
+						Debug.Assert(serializer != null, "Cannot find serializer for " + newElement.GetDomainClass().Name +"!");
+						serializer.Read(serializationContext, newElement, reader);
 					}
 				}
 #endregion

@@ -312,11 +312,11 @@ namespace QUARALIO.binarytree_language
 					Moniker moniker = new Moniker(new MonikerKey(monikerValue, relDomainClassId, RootShape.DomainClassId, partition.Store), partition.Store);
 					moniker.Location = serializationContext.Location;
 					// Store line and column information of element.
-					IXmlLineInfo lineReader = reader as IXmlLineInfo;
-					if (null != lineReader)
+					IXmlLineInfo lineInfo = reader as IXmlLineInfo;
+					if (null != lineInfo)
 					{
-						moniker.Line = lineReader.LineNumber;
-						moniker.Column = lineReader.LinePosition;
+						moniker.Line = lineInfo.LineNumber;
+						moniker.Column = lineInfo.LinePosition;
 					}
 					return moniker;
 				}

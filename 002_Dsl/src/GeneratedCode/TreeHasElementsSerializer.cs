@@ -123,22 +123,22 @@ namespace QUARALIO.binarytree_language
 			if (reader == null) throw new ArgumentNullException("reader");
 
 			// Read target
-			ModelElement element2 = null;
-			DomainClassXmlSerializer serializer2;
-			serializer2 = serializationContext.Directory.GetSerializer(Node.DomainClassId);
-			System.Diagnostics.Debug.Assert(serializer2 != null, "Cannot find serializer for Node!");
+			ModelElement targetRolePlayer = null;
+			DomainClassXmlSerializer targetRolePlayerSerializer;
+			targetRolePlayerSerializer = serializationContext.Directory.GetSerializer(Node.DomainClassId);
+			System.Diagnostics.Debug.Assert(targetRolePlayerSerializer != null, "Cannot find serializer for Node!");
 			// First child may be an object element or an element who root is Owned by this relationship
 			// or an element who root is named by the role (fallback).
 			while (!serializationContext.Result.Failed && !reader.EOF && reader.NodeType == XmlNodeType.Element)
 			{
-				element2 = serializer2.TryCreateInstance(serializationContext, reader, element.Partition);
-				if (element2 != null)
+				targetRolePlayer = targetRolePlayerSerializer.TryCreateInstance(serializationContext, reader, element.Partition);
+				if (targetRolePlayer != null)
 				{
-					DomainRoleInfo.SetRolePlayer(element as ElementLink, TreeHasElements.ElementDomainRoleId, element2);
-					DomainClassXmlSerializer baseSerializer;
-					baseSerializer = serializationContext.Directory.GetSerializer(element2.GetDomainClass().Id);
-					System.Diagnostics.Debug.Assert(baseSerializer != null, "Cannot find serializer for " + element2.GetDomainClass().Name + "!");
-					baseSerializer.Read(serializationContext, element2, reader);
+					DomainRoleInfo.SetRolePlayer(element as ElementLink, TreeHasElements.ElementDomainRoleId, targetRolePlayer);
+					DomainClassXmlSerializer targetSerializer;
+					targetSerializer = serializationContext.Directory.GetSerializer(targetRolePlayer.GetDomainClass().Id);
+					System.Diagnostics.Debug.Assert(targetSerializer != null, "Cannot find serializer for " + targetRolePlayer.GetDomainClass().Name + "!");
+					targetSerializer.Read(serializationContext, targetRolePlayer, reader);
 
 					break;
 				}
@@ -146,7 +146,7 @@ namespace QUARALIO.binarytree_language
 				binarytree_languageSerializationBehaviorSerializationMessages.UnexpectedXmlElement(serializationContext, reader);
 				SerializationUtilities.Skip(reader);
 			}
-			if (element2 == null)
+			if (targetRolePlayer == null)
 			{
 				// We didn't find any child that could be deserialized either as an embedded role player or
 				// an object types.
@@ -259,8 +259,7 @@ namespace QUARALIO.binarytree_language
 		/// <returns>The ModelElement instance recreated from serialization.</returns>
 		protected override ModelElement CreateInstance(SerializationContext serializationContext, XmlReader reader, Partition partition)
 		{
-			Partition partition2 = partition;
-			return new TreeHasElements(partition2, new RoleAssignment[]
+			return new TreeHasElements(partition, new RoleAssignment[]
 				{
 					RoleAssignment.CreatePlaceholderRoleAssignment(TreeHasElements.TreeDomainRoleId),
 					RoleAssignment.CreatePlaceholderRoleAssignment(TreeHasElements.ElementDomainRoleId),

@@ -493,12 +493,12 @@ namespace QUARALIO.binarytree_language
 		/// </summary>
 		private static void WriteChildElements(SerializationContext serializationContext, Tree element, XmlWriter writer)
 		{
-			ReadOnlyCollection<TreeHasElements> incomingTreeHasElementsInstances = TreeHasElements.GetLinksToElements(element);
-			if (!serializationContext.Result.Failed && incomingTreeHasElementsInstances.Count > 0)
+			ReadOnlyCollection<TreeHasElements> allTreeHasElementsInstances = TreeHasElements.GetLinksToElements(element);
+			if (!serializationContext.Result.Failed && allTreeHasElementsInstances.Count > 0)
 			{
 				writer.WriteStartElement("elements");
 				Type expectedType = typeof(TreeHasElements);
-				foreach (TreeHasElements linkInstance in incomingTreeHasElementsInstances)
+				foreach (TreeHasElements linkInstance in allTreeHasElementsInstances)
 				{
 					if (serializationContext.Result.Failed) break;
 					if (linkInstance.GetType() != expectedType)
@@ -577,13 +577,13 @@ namespace QUARALIO.binarytree_language
 							}
 							XmlSchemaSet schemaSet = new XmlSchemaSet(reader.NameTable);
 							schemaSet.Add(relevantNamespace, relatedSchemaUris[0]);
-							XmlReaderSettings fileSettings = new XmlReaderSettings();
-							fileSettings.ConformanceLevel = ConformanceLevel.Auto;
-							fileSettings.ValidationType = ValidationType.Schema;
-							fileSettings.Schemas = schemaSet;
+							XmlReaderSettings readerSettings = new XmlReaderSettings();
+							readerSettings.ConformanceLevel = ConformanceLevel.Auto;
+							readerSettings.ValidationType = ValidationType.Schema;
+							readerSettings.Schemas = schemaSet;
 							binarytree_languageSerializationBehaviorSchemaValidationCallback validationCallback = new binarytree_languageSerializationBehaviorSchemaValidationCallback(serializationContext);
-							fileSettings.ValidationEventHandler += new System.Xml.Schema.ValidationEventHandler(validationCallback.Handler);
-							XmlReader newReader = XmlReader.Create(reader, fileSettings);
+							readerSettings.ValidationEventHandler += new System.Xml.Schema.ValidationEventHandler(validationCallback.Handler);
+							XmlReader newReader = XmlReader.Create(reader, readerSettings);
 							try
 							{
 								validationCallback.Reader = newReader;
@@ -591,7 +591,7 @@ namespace QUARALIO.binarytree_language
 							}
 							finally
 							{
-								if (newReader != null) ((IDisposable)newReader).Dispose();
+								if (newReader != null) newReader.Dispose();
 							}
 							return;
 						}
