@@ -100,9 +100,9 @@ namespace QUARALIO.binarytree_language
             {
                 if (source is Node && target is Node)
                 {
-                    Node domainRoot = source as Node;
+                    Node domainSource = source as Node;
                     Node domainTarget = target as Node;
-                    ElementLink link = new NodeReferencesTargets(domainRoot, domainTarget);
+                    ElementLink link = new NodeReferencesTargets(domainSource, domainTarget);
                     if (DomainClassInfo.HasNameProperty(link))
                     {
                         DomainClassInfo.SetUniqueName(link);

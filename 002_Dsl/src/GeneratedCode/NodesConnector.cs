@@ -21,7 +21,7 @@ namespace QUARALIO.binarytree_language {
 		private static global::Microsoft.VisualStudio.Modeling.Diagrams.StyleSet classStyleSet;
 		private static global::System.Collections.Generic.IList<global::Microsoft.VisualStudio.Modeling.Diagrams.ShapeField> shapeFields;
 		private static global::System.Collections.Generic.IList<global::Microsoft.VisualStudio.Modeling.Diagrams.Decorator> decorators;
-		private static global::System.EventHandler @__DecoratorsInitialized;
+		private static global::System.EventHandler decoratorsInitialized;
 		/// <summary>
 		/// DomainClass id.
 		/// </summary>
@@ -67,12 +67,12 @@ namespace QUARALIO.binarytree_language {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				@__DecoratorsInitialized += value;
+				decoratorsInitialized += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				@__DecoratorsInitialized -= value;
+				decoratorsInitialized -= value;
 			}
 		}
 		
@@ -86,8 +86,8 @@ namespace QUARALIO.binarytree_language {
 				if(decorators == null)
 				{
 					decorators = base.CreateDecorators();
-					if(@__DecoratorsInitialized != null)
-						@__DecoratorsInitialized(this, global::System.EventArgs.Empty);
+					if(decoratorsInitialized != null)
+						decoratorsInitialized(this, global::System.EventArgs.Empty);
 				}
 				return decorators;
 			}

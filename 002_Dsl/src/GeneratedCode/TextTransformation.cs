@@ -109,10 +109,10 @@ namespace QUARALIO.binarytree_language
 			{
 				if (languageProvider != null)
 				{
-					CodeMemberField providesOverride = new CodeMemberField();
-					providesOverride.Name = providesArguments[providesModelParameter].ToLower(CultureInfo.InvariantCulture) + "Value";
-					providesOverride.Type = new CodeTypeReference(typeof(Tree));
-					providesOverride.Attributes = MemberAttributes.Private;
+					CodeMemberField providesField = new CodeMemberField();
+					providesField.Name = providesArguments[providesModelParameter].ToLower(CultureInfo.InvariantCulture) + "Value";
+					providesField.Type = new CodeTypeReference(typeof(Tree));
+					providesField.Attributes = MemberAttributes.Private;
 
 					CodeMemberProperty providesProperty = new CodeMemberProperty();
 					providesProperty.Name = providesArguments[providesModelParameter];
@@ -121,26 +121,26 @@ namespace QUARALIO.binarytree_language
 					providesProperty.HasSet = false;
 					providesProperty.HasGet = true;
 					providesProperty.GetStatements.Add(new CodeMethodReturnStatement(
-						new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), providesOverride.Name)));
+						new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), providesField.Name)));
 
-					CodeMemberMethod transDependencyMethod = null;
+					CodeMemberMethod convertPathMethod = null;
 					if (oneTimeCodeGenerated == false && File.Exists(Host.TemplateFile))
 					{
-						transDependencyMethod = new CodeMemberMethod();
-						transDependencyMethod.Name = "ConvertTreeRelativePathToTemplateRelativePath";
-						transDependencyMethod.ReturnType = new CodeTypeReference(typeof(string));
-						transDependencyMethod.Parameters.Add(new CodeParameterDeclarationExpression(typeof(string), "path"));
-						transDependencyMethod.Attributes = MemberAttributes.Public;
+						convertPathMethod = new CodeMemberMethod();
+						convertPathMethod.Name = "ConvertTreeRelativePathToTemplateRelativePath";
+						convertPathMethod.ReturnType = new CodeTypeReference(typeof(string));
+						convertPathMethod.Parameters.Add(new CodeParameterDeclarationExpression(typeof(string), "path"));
+						convertPathMethod.Attributes = MemberAttributes.Public;
 
 						CodeVariableDeclarationStatement modelVariable = new CodeVariableDeclarationStatement(typeof(string), "modelPath",
 							new CodePrimitiveExpression(requiresArguments[requiresFileParameter]));
-						transDependencyMethod.Statements.Add(modelVariable);
+						convertPathMethod.Statements.Add(modelVariable);
 
 						CodeVariableDeclarationStatement templateVariable = new CodeVariableDeclarationStatement(typeof(string), "templatePath",
 							new CodePrimitiveExpression(Host.TemplateFile));
-						transDependencyMethod.Statements.Add(templateVariable);
+						convertPathMethod.Statements.Add(templateVariable);
 
-						CodeMethodReturnStatement mrtStatement = new CodeMethodReturnStatement(
+						CodeMethodReturnStatement returnStatement = new CodeMethodReturnStatement(
 							new CodeMethodInvokeExpression(
 								new CodeMethodReferenceExpression(
 									new CodeTypeReferenceExpression("Microsoft.VisualStudio.TextTemplating.VSHost.ModelingTextTransformation"),
@@ -148,7 +148,7 @@ namespace QUARALIO.binarytree_language
 								new CodeVariableReferenceExpression("modelPath"),
 								new CodeVariableReferenceExpression("templatePath"),
 								new CodeVariableReferenceExpression("path")));
-						transDependencyMethod.Statements.Add(mrtStatement);
+						convertPathMethod.Statements.Add(returnStatement);
 					}
 
 					CodeGeneratorOptions options = new CodeGeneratorOptions();
@@ -158,12 +158,12 @@ namespace QUARALIO.binarytree_language
 					options.BracingStyle = "C";
 					using (StringWriter sw = new StringWriter(codeBuffer, CultureInfo.InvariantCulture))
 					{
-						languageProvider.GenerateCodeFromMember(providesOverride, sw, options);
+						languageProvider.GenerateCodeFromMember(providesField, sw, options);
 						languageProvider.GenerateCodeFromMember(providesProperty, sw, options);
 
-						if (transDependencyMethod != null)
+						if (convertPathMethod != null)
 						{
-							languageProvider.GenerateCodeFromMember(transDependencyMethod, sw, options);
+							languageProvider.GenerateCodeFromMember(convertPathMethod, sw, options);
 						}
 					}
 					this.oneTimeCodeGenerated = true;
@@ -250,13 +250,13 @@ namespace QUARALIO.binarytree_language
 						new CodeTypeReference(typeof(SerializationResult)), "serializationResult",
 						new CodeObjectCreateExpression(new CodeTypeReference(typeof(SerializationResult))));
 
-					CodeMethodInvokeExpression enableStateTrackers = null;
+					CodeMethodInvokeExpression enableDiagramRulesCall = null;
 					CodeVariableDeclarationStatement diagramFileNameVariable = null;
 					CodeAssignStatement diagramFileNameAssignment = null;
 					CodeMethodInvokeExpression loadModelCall;
 					if (LoadDiagramData)
 					{
-						enableStateTrackers = new CodeMethodInvokeExpression(
+						enableDiagramRulesCall = new CodeMethodInvokeExpression(
 							new CodeMethodReferenceExpression(
 								new CodeTypeReferenceExpression("binarytree_languageDomainModel"),
 								"EnableDiagramRules"),
@@ -338,9 +338,9 @@ namespace QUARALIO.binarytree_language
 
 					using (StringWriter sw = new StringWriter(codeBuffer, CultureInfo.InvariantCulture))
 					{
-						if (enableStateTrackers != null)
+						if (enableDiagramRulesCall != null)
 						{
-							languageProvider.GenerateCodeFromStatement(new CodeExpressionStatement(enableStateTrackers), sw, options);
+							languageProvider.GenerateCodeFromStatement(new CodeExpressionStatement(enableDiagramRulesCall), sw, options);
 						}
 
 						if (diagramFileNameVariable != null)
