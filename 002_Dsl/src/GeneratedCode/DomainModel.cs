@@ -515,7 +515,7 @@ namespace QUARALIO.binarytree_language {
 			base.InitializeResources(classStyleSet);
 			PenSettings customPenSettings = new PenSettings();
 			customPenSettings.Color = Color.FromArgb(255, 113, 111, 110);
-			customPenSettings.Width = (float)0.01;
+			customPenSettings.Width = 0.01F;
 			classStyleSet.OverridePen(DiagramPens.ShapeOutline, customPenSettings);
 			BrushSettings customBrushSettings = new BrushSettings();
 			customBrushSettings.Color = Color.FromArgb(255, 192, 192, 255);

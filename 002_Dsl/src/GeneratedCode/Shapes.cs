@@ -167,7 +167,7 @@ namespace QUARALIO.binarytree_language
 		{
 			get
 			{
-				return new global::Microsoft.VisualStudio.Modeling.Diagrams.SizeD(.34999999999999998, .34999999999999998);
+				return new global::Microsoft.VisualStudio.Modeling.Diagrams.SizeD(0.35, 0.35);
 			}
 		}
 
@@ -430,7 +430,7 @@ namespace QUARALIO.binarytree_language
 		{
 			get
 			{
-				return new global::Microsoft.VisualStudio.Modeling.Diagrams.SizeD(.34999999999999998, .34999999999999998);
+				return new global::Microsoft.VisualStudio.Modeling.Diagrams.SizeD(0.35, 0.35);
 			}
 		}
 

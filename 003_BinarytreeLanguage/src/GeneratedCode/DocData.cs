@@ -96,12 +96,11 @@ namespace QUARALIO.binarytree_language
 		/// </summary>
 		protected override IList<Type> GetDomainModels()
 		{
-			Type[] domainModels = new Type[2]
+			return new Type[]
 			{
 				typeof(CoreDesignSurfaceDomainModel),
 				typeof(binarytree_languageDomainModel),
 			};
-			return domainModels;
 		}
 
 		/// <summary>
@@ -360,7 +359,7 @@ namespace QUARALIO.binarytree_language
 		{
 			get
 			{
-				return ".diagram";
+				return Constants.DefaultDiagramExtension;
 			}
 		}
 
