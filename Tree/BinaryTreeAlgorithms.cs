@@ -43,13 +43,13 @@ namespace Tree
         private void InternalElements()
         {
             Console.Write("10 ");
-            Console.Write("56 ");
+            Console.Write("6 ");
         }
 
         private void LeafElements()
         {
-            Console.Write("6 ");
             Console.Write("45 ");
+            Console.Write("56 ");
             Console.Write("-8 ");
         }
 

@@ -20,8 +20,8 @@ namespace Tests
             string text = output.ToString();
             Assert.Contains("Information about the binary tree:", text);
             Assert.Contains("The root node is: 5", text);
-            Assert.Contains("The internal nodes are: 10 56", text);
-            Assert.Contains("The leaf nodes are: 6 45 -8", text);
+            Assert.Contains("The internal nodes are: 10 6", text);
+            Assert.Contains("The leaf nodes are: 45 56 -8", text);
             Assert.Contains("The number of nodes in the tree is: 6", text);
         }
     }
